@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class interct : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+
+		int a = PlayerPrefs.GetInt ("opll");
+
+		// Checked every frame. Completing build index 5 or higher sets the scene unlock flag.
+		if(a >= 5)
+		{
+			PlayerPrefs.SetInt("scenelock",1);	
+		}
+	}
+}
