@@ -28,11 +28,12 @@ namespace UnityEngine
 		{
 			t = Math.Clamp(t, 0f, 1f);
 			float ma = a.magnitude, mb = b.magnitude;
+			// a zero or parallel vector has no arc: straight line
+			if (ma == 0 || mb == 0) return a + (b - a) * t;
 			Vector3 ua = a * (1 / ma), ub = b * (1 / mb);
 			float dot = Math.Clamp(ua.x * ub.x + ua.y * ub.y + ua.z * ub.z, -1f, 1f);
 			Vector3 side = ub - ua * dot;
-			// a zero or parallel vector has no arc: straight line
-			if (ma == 0 || mb == 0 || side.magnitude < 1e-6f) return a + (b - a) * t;
+			if (side.magnitude < 1e-6f) return a + (b - a) * t;
 			float angle = MathF.Acos(dot) * t;
 			return (ua * MathF.Cos(angle) + side * (MathF.Sin(angle) / side.magnitude)) * (ma + (mb - ma) * t);
 		}
