@@ -185,7 +185,8 @@ public class UIScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		if(Phealth.GetComponent<Image>().fillAmount<=0)
+		// 100 steps of 0.01 leave a float a little above 0, so below half a step counts as empty.
+		if(Phealth.GetComponent<Image>().fillAmount<0.005f)
 		{
 			Dia_Failed();
 		}
@@ -204,8 +205,8 @@ public class UIScript : MonoBehaviour {
 		{
 			Invoke("Dia_Success",2f);
 		}
-		// Escape does the same as OK: time resumes and the countdown starts.
-		if (Input.GetKeyDown(KeyCode.Escape))
+		// Escape does the same as OK: time resumes and the countdown starts. Not while paused.
+		if (Input.GetKeyDown(KeyCode.Escape) && !dia_pause.activeSelf)
 		{
 			BtnOk();
 		}
@@ -264,6 +265,7 @@ public class UIScript : MonoBehaviour {
         }
 		btn_pause.SetActive (false);
 		dia_success.SetActive (true);
+		startTime = false;
        
     }
 	public void PlayerHealthDec()
@@ -291,6 +293,7 @@ public class UIScript : MonoBehaviour {
 		dieenmyint =0;
 		AIBehaviour.dieint=0;
 		GameObject.FindGameObjectWithTag("Admob").GetComponent<AdmobAds>().ShowInterstitial();
+		Time.timeScale=1;
 		Application.LoadLevel("Main Menu");
 	}
 	public void Btn_Paused()
@@ -336,6 +339,7 @@ public class UIScript : MonoBehaviour {
 	}
 	public void BtnLevels()
 	{
+		Time.timeScale=1;
 		Application.LoadLevel("LevelSelection");
 		tootalenemykill=0;
 		headshotint=0;

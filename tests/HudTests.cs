@@ -84,7 +84,7 @@ public class HudTests
 	public void HealthFailsOnceTheBarIsEmpty()
 	{
 		var ui = Play(6, "BtnOk");
-		for (int i = 0; i < 100; i++) ui.PlayerHealthDec();
+		for (int i = 0; i < 99; i++) ui.PlayerHealthDec();
 		Run();
 		Assert.False(ui.dia_failed.activeSelf);
 		ui.PlayerHealthDec();
@@ -119,7 +119,7 @@ public class HudTests
 	[Fact]
 	public void PauseStopsTheCountdownAndResumeGoesOn()
 	{
-		var ui = Play(6, "BtnOk", "Btn_Paused", "5");
+		var ui = Play(6, "BtnOk", "Btn_Paused", "Escape", "5");
 		Assert.True(ui.dia_pause.activeSelf);
 		Assert.Equal("150", ui.levelTimeText.text);
 		Program.Step("Btn_Resume");
@@ -182,8 +182,9 @@ public class HudTests
 	[InlineData("BtnLevels", "LevelSelection")]
 	public void MenuButtonsResetCountsShowAnAdAndLoad(string button, string scene)
 	{
-		var ui = Play(6, "BtnOk", "kill", "HeadShot", "1");
+		var ui = Play(6, "BtnOk", "kill", "HeadShot", "Btn_Paused");
 		Assert.Contains("interstitial ad shown", Log(() => Program.Step(button)));
+		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(0, AIBehaviour.dieint + ui.dieenmyint + ui.headshotint);
 		Assert.Equal(scene, SceneManager.GetActiveScene().name);
 	}
