@@ -348,16 +348,16 @@ public class UIScript : MonoBehaviour {
 		GameObject.FindGameObjectWithTag("Admob").GetComponent<AdmobAds>().ShowInterstitial();
 	}
 
-    public void LoadTheLevel(int a)
+    public void LoadTheLevel(int sceneIndex)
     {
 		loadingScreenBG.gameObject.SetActive(true);
 		fillImage.gameObject.SetActive(true);
-        StartCoroutine(LoadLevelWithRealProgressBar(a));
+        StartCoroutine(LoadLevelWithRealProgressBar(sceneIndex));
     }
 
-    IEnumerator LoadLevelWithRealProgressBar(int a)
+    IEnumerator LoadLevelWithRealProgressBar(int sceneIndex)
 	{
-		ao = SceneManager.LoadSceneAsync(a);
+		ao = SceneManager.LoadSceneAsync(sceneIndex);
 		ao.allowSceneActivation = true;
 		while (!ao.isDone)
 		{
