@@ -11,10 +11,8 @@ public class interct : MonoBehaviour {
 	void Update ()
 	{
 
-		int a = PlayerPrefs.GetInt ("opll");
-
 		// Checked every frame. Completing build index 5 or higher sets the scene unlock flag.
-		if(a >= 5)
+		if(PlayerPrefs.GetInt ("opll") >= 5)
 		{
 			PlayerPrefs.SetInt("scenelock",1);	
 		}
